@@ -69,7 +69,10 @@ namespace torneTec.Veos.Common.Plugins.BswCodeGenerator.Internal
         /// <summary>
         /// Count of child arguments.
         /// </summary>
-        public int ChildMessageCount { get; private set; }
+        public int ChildMessageCount
+        {
+            get { return this.ChildMessages.Count; }
+        }
 
         /// <summary>
         /// Adds a child message object.
