@@ -203,17 +203,11 @@ namespace torneTec.Veos.Common.Libraries.BuilderCore.Output
         }
 
         /// <summary>
-        /// Starts the code generation log from the current code generation logging settings,
-        /// stopping one that still runs.
+        /// Starts the code generation log from the current code generation logging settings.
         /// </summary>
         /// <returns>The started log.</returns>
         public static CodeGenerationLogger StartCodeGenerationLog()
         {
-            if (HasCodeGenerationLog)
-            {
-                StopLogger(CodeGenerationLog);
-            }
-
             CodeGenerationLog = new CodeGenerationLogger(BuilderCore.Default.Preferences.CodeGenerationLogging);
             return CodeGenerationLog;
         }
