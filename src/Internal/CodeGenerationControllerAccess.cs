@@ -60,16 +60,18 @@ namespace torneTec.Veos.Common.Plugins.BswCodeGenerator.Internal
         /// <returns>The instance of CodeGenerationControllerAccess</returns>
         public static CodeGenerationControllerAccess GetInstance()
         {
-            // Once an instance is stored it is returned without locking. The instance is created
-            // inside the lock, but the null test is not repeated there, so two callers that race
-            // can each construct one.
+            // Once an instance is stored it is returned without locking. The null test is repeated
+            // inside the lock, so two callers that race construct only one instance.
             if (instance == null)
             {
                 lock (syncLock)
                 {
                     // If the constructor throws, instance stays null and the next call tries the
                     // construction again.
-                    instance = new CodeGenerationControllerAccess();
+                    if (instance == null)
+                    {
+                        instance = new CodeGenerationControllerAccess();
+                    }
 
                     if (instance == null)
                     {
