@@ -63,8 +63,7 @@ namespace torneTec.Veos.Common.Plugins.BswCodeGenerator
             // is built with no children of its own.
             foreach (var childMessage in messageTree.ChildMessages)
             {
-                var childAdapter = new AdapterMessage(childMessage);
-                adapter.AddChildMessage(childAdapter);
+                adapter.AddChildMessage(new AdapterMessage(childMessage));
             }
 
             // This handler is subscribed once for the whole process and writes into the shared
@@ -287,13 +286,11 @@ namespace torneTec.Veos.Common.Plugins.BswCodeGenerator
             var exceptionMessage = new CodeGeneratorExceptionMessage(exception.Message);
             var exceptionTraceMessage
                 = new CodeGeneratorExceptionTraceMessage(exception.StackTrace);
-            var exceptionMessageAdapter = new AdapterMessage(exceptionMessage);
-            messagesList.Add(exceptionMessageAdapter);
+            messagesList.Add(new AdapterMessage(exceptionMessage));
             messagesList.Add(new AdapterMessage(exceptionTraceMessage));
             // The list is copied into an array, so the result does not change when the shared list
             // is cleared by a later run.
-            var messages = messagesList.ToArray();
-            return messages;
+            return messagesList.ToArray();
         }
 
         /// <summary>
@@ -337,7 +334,6 @@ namespace torneTec.Veos.Common.Plugins.BswCodeGenerator
 
                 BuilderCore.Default.OutputMethod = output.Invoke;
 
-                var generatedFiles = new List<string>();
                 try
                 {
                     // Logging is set up before Initialize, so messages reported while the
@@ -371,16 +367,14 @@ namespace torneTec.Veos.Common.Plugins.BswCodeGenerator
                         // sequence, First throws, and the general catch turns that into an error
                         // message.
                         var result = results.First();
-                        // The variable description file is taken as the A2L output. It is
-                        // collected into the list first, so a2lFile is the first collected entry.
-                        generatedFiles.Add(result.VariableDescriptionFile.FullPath);
+                        // The variable description file is taken as the A2L output.
+                        a2lFile = result.VariableDescriptionFile.FullPath;
                         // Messages are copied only after generation has finished, so every message
                         // that was submitted during the run is included.
                         messages = messagesList.ToArray();
                         codeFiles = result.CodeFiles.Select(
                             (ICodeFileDescriptor codeFileDescriptor)
                             => codeFileDescriptor.FullPath).ToArray();
-                        a2lFile = generatedFiles.FirstOrDefault();
                     }
                     else
                     {
